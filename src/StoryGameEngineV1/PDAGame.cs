@@ -277,7 +277,7 @@ namespace StoryGameEngineV1
 
                 // Start closes the device from any state. The exception is the start menu chapter,
                 // where it must not exit.
-                if ((myGamePad.pressStart) && (isAnimationFinished) && (currentStoryData.chapter != "StartMenu"))
+                if ((myGamePad.pressStart) && (isAnimationFinished) && (myPDAData.currentStory.chapter != "StartMenu"))
                 {
                     exitRoutines();
                 }
@@ -1279,7 +1279,8 @@ namespace StoryGameEngineV1
             }
    
             int selectCounter = 0;
-            foreach (PDAThread th in myPDAData.currentSelectPerson.myThreads)
+            foreach (PDAPeople p in myPDAData.peopleList)
+            foreach (PDAThread th in p.myThreads)
             {
                 if (th.hasBeenSelected)
                     selectCounter += 1;
