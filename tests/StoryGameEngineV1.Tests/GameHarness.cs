@@ -1,0 +1,140 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Storage;
+using Xunit;
+
+namespace StoryGameEngineV1.Tests
+{
+    [CollectionDefinition("Game", DisableParallelization = true)]
+    public class GameCollection
+    {
+    }
+
+    /// <summary>
+    /// Game1 as Program.Main makes it, stepped a frame at a time, with a virtual controller
+    /// attached through SDL2 (button 0 A, 1 B, 4 Back, 6 Start; axis 1 the left stick's up/down).
+    /// </summary>
+    public class GameHarness : IDisposable
+    {
+        public const int A = 0, B = 1, Back = 4, Start = 6;
+
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern IntPtr SDL_JoystickOpen(int deviceIndex);
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
+
+        public Game1 game;
+        public string saveRoot;
+        IntPtr joystick;
+        object platform;
+        MethodInfo pumpEvents;
+
+        public GameHarness(string saveRoot = null)
+        {
+            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            this.saveRoot = saveRoot ?? Path.Combine(Path.GetTempPath(), "storygame-" + Guid.NewGuid().ToString("N"));
+            StorageDevice.saveRoot = this.saveRoot;
+            game = new Game1();
+            joystick = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
+            platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+            pumpEvents = platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
+            Frames(2);
+        }
+
+        public string SaveFile
+        {
+            get { return Path.Combine(saveRoot, "PlayerData", "savegame.sav"); }
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                pumpEvents.Invoke(platform, null);
+                game.RunOneFrame();
+            }
+        }
+
+        public void Press(int button)
+        {
+            SDL_JoystickSetVirtualButton(joystick, button, 1);
+            Frames(2);
+            SDL_JoystickSetVirtualButton(joystick, button, 0);
+            Frames(2);
+        }
+
+        /// <summary>Pushes the left stick down (or up) and lets it go.</summary>
+        public void Stick(bool down)
+        {
+            SDL_JoystickSetVirtualAxis(joystick, 1, down ? short.MaxValue : short.MinValue);
+            Frames(2);
+            SDL_JoystickSetVirtualAxis(joystick, 1, 0);
+            Frames(2);
+        }
+
+        /// <summary>Steps frames until the condition holds; false after the frame limit.</summary>
+        public bool Until(Func<bool> condition, int maxFrames = 600)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (condition()) return true;
+                Frames(1);
+            }
+            return condition();
+        }
+
+        public T Get<T>(string field)
+        {
+            return (T)typeof(Game1).GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(game);
+        }
+
+        public static T Get<T>(object owner, string field)
+        {
+            return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+        }
+
+        public PDAData Pda
+        {
+            get { return Get<PDAData>("myPDAData"); }
+        }
+
+        /// <summary>Presses Return in the open message box of this title (an X11 window of SDL's).</summary>
+        public void AnswerBox(string title)
+        {
+            string window = null;
+            for (int i = 0; (i < 100) && (window == null); i++)
+            {
+                foreach (string line in Run("xwininfo", "-root -tree").Split('\n'))
+                {
+                    if (line.Contains("\"" + title + "\""))
+                        window = line.Trim().Split(' ')[0];
+                }
+                if (window == null) Thread.Sleep(50);
+            }
+            Assert.NotNull(window);
+            Run("xdotool", "windowfocus --sync " + window + " key Return");
+        }
+
+        static string Run(string file, string arguments)
+        {
+            Process process = Process.Start(new ProcessStartInfo(file, arguments) { RedirectStandardOutput = true });
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+    }
+}
