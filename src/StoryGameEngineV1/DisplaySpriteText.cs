@@ -16,7 +16,6 @@ namespace StoryGameEngineV1
         public Vector2 origin = Vector2.Zero;
         public string groupName = "";
         public bool isQuestion = false;
-        public bool isFinishedDrawing = true;
         public bool finishAnimationNow = false;
 
         private string myText = "";
@@ -30,7 +29,6 @@ namespace StoryGameEngineV1
             this.position = position;
             myText = wrapText(text, font, width);
             finishAnimationNow = !isAnimated;
-            isFinishedDrawing = !isAnimated || (myText.Length == 0);
             typeTimer.Restart();
         }
 
@@ -40,15 +38,24 @@ namespace StoryGameEngineV1
             this.position.Y -= lineHeight * lineCount;
         }
 
+        /// <summary>
+        /// True once all the text is shown, whether or not it has been drawn.
+        /// </summary>
+        public bool isFinishedDrawing
+        {
+            get { return finishAnimationNow || (shownLength() >= myText.Length); }
+        }
+
         public string getText()
         {
-            int shown = (int)(typeTimer.Elapsed.TotalMilliseconds / millisecondsPerCharacter);
-            if (finishAnimationNow || (shown >= myText.Length))
-            {
-                isFinishedDrawing = true;
+            if (isFinishedDrawing)
                 return myText;
-            }
-            return myText.Substring(0, shown);
+            return myText.Substring(0, shownLength());
+        }
+
+        private int shownLength()
+        {
+            return (int)(typeTimer.Elapsed.TotalMilliseconds / millisecondsPerCharacter);
         }
 
         private string wrapText(string text, SpriteFont font, int width)
