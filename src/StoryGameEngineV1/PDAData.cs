@@ -1355,6 +1355,7 @@ namespace StoryGameEngineV1
                         {
                             research.hasBeenProcess = true;//this item is all set
                             research.hasBeenSubmittedToFBI = false;//this item is all set
+                            research.hasBeenSelected = false;
                             //add the resulting variables
                             addVariables(research.vairablePassed, false);
                             //add the journal entries
