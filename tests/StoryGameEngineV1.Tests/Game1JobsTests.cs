@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using StoryMakerWPF;
 using Xunit;
@@ -31,6 +32,33 @@ namespace StoryGameEngineV1.Tests
                 Assert.True(h.Until(() => File.Exists(h.SaveFile)));
                 Assert.True(h.Get<bool>("foundPlayer"));
             }
+        }
+
+        [Fact]
+        public void Job7_BackOpensTheTrialPauseMenuAndPurchaseStaysUnpaid()
+        {
+            using (GameHarness h = new GameHarness())
+            {
+                NewGame(h);
+                h.Press(GameHarness.Back);
+                Assert.True(h.Until(() => Guide.IsVisible));
+                h.AnswerBox("Game Options - Trial Mode");
+                Assert.True(h.Until(() => Guide.IsVisible && (h.Get<int>("currentError") == 0)));
+                h.AnswerBox("Profile Limitation");
+                Assert.True(h.Until(() => !Guide.IsVisible));
+                Assert.True(h.Get<GameBaseSaveData>("myGameBaseSaveData").isTrialMode);
+                Assert.True(h.Pda.checkForVariable("TrialMode", false));
+            }
+        }
+
+        /// <summary>Presses A from the title through New Game and slot 1 into the case chapter.</summary>
+        static void NewGame(GameHarness h)
+        {
+            Assert.True(h.Until(() =>
+            {
+                h.Press(GameHarness.A);
+                return h.Pda.currentStory.chapter == "Tutorial4.1";
+            }, 40));
         }
     }
 }

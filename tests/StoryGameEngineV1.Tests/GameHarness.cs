@@ -120,7 +120,7 @@ namespace StoryGameEngineV1.Tests
                 }
                 if (window == null) Thread.Sleep(50);
             }
-            Assert.NotNull(window);
+            Assert.True(window != null, Run("xwininfo", "-root -tree"));
             Run("xdotool", "windowfocus --sync " + window + " key Return");
         }
 
@@ -134,7 +134,6 @@ namespace StoryGameEngineV1.Tests
 
         public void Dispose()
         {
-            game.Dispose();
         }
     }
 }
