@@ -51,6 +51,63 @@ namespace StoryGameEngineV1.Tests
             }
         }
 
+        [Fact]
+        public void Job2_StoryScenesTypeBranchAndSlide()
+        {
+            using (GameHarness h = new GameHarness())
+            {
+                NewGame(h);
+                List<DisplaySpriteText> texts = h.Get<List<DisplaySpriteText>>("mySpriteText");
+                DisplaySpriteText header = texts[0];
+                Assert.Equal(77, h.Pda.currentStory.displayStateId);
+                Assert.True(h.Until(() => h.Pda.currentStory.sceneId == 2));
+                Assert.Equal("Case: 7512FA - Day 1", header.getText());
+
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 3);
+                Assert.False(texts[0].isFinishedDrawing);
+                Assert.True(texts[0].getText().Length < 40);
+                h.Press(GameHarness.A);
+                Assert.True(texts[0].isFinishedDrawing);
+                Assert.Equal(3, h.Pda.currentStory.sceneId);
+                h.Press(GameHarness.A);
+                Assert.Equal(4, h.Pda.currentStory.sceneId);
+
+                // Scene 4 opens the handheld with Start; leaving it reaches the Condition, whose
+                // lowest id that holds (no research queued, so not Working) leads to the dialogue.
+                OpenAndLeavePda(h);
+                Assert.True(h.Until(() => h.Pda.currentStory.sceneId == 8));
+                Assert.Equal(101, h.Get<SceneData>("myScenes").previousRefId);
+                Assert.Equal(3, h.Pda.currentStory.questionsModified.Count);
+                h.Until(() => h.game.isAnimationIsFinished);
+                h.Stick(false);
+                Assert.Equal(3, h.Get<int>("questionSelected"));
+                h.Stick(true);
+                h.Stick(true);
+                Assert.Equal(2, h.Get<int>("questionSelected"));
+                h.Press(GameHarness.A);
+                Assert.Equal(9, h.Pda.currentStory.sceneId);
+                Assert.True(h.Pda.checkForVariable("VISITHolly", false));
+            }
+        }
+
+        static void PressUntil(GameHarness h, int button, System.Func<bool> done)
+        {
+            Assert.True(h.Until(() =>
+            {
+                if (!done()) h.Press(button);
+                return done();
+            }, 60));
+        }
+
+        /// <summary>Start opens the handheld; once its securing intro is over, Start leaves it.</summary>
+        static void OpenAndLeavePda(GameHarness h)
+        {
+            PDAGame pda = h.Get<PDAGame>("myPDAGame");
+            PressUntil(h, GameHarness.Start, () => pda.isActive);
+            Assert.True(h.Until(() => h.Pda.displayState == PDAData.PDADisplayState.Start));
+            PressUntil(h, GameHarness.Start, () => !pda.isActive);
+        }
+
         /// <summary>Presses A from the title through New Game and slot 1 into the case chapter.</summary>
         static void NewGame(GameHarness h)
         {
