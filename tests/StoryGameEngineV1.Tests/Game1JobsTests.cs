@@ -90,6 +90,56 @@ namespace StoryGameEngineV1.Tests
             }
         }
 
+        [Fact]
+        public void Job3_StoryCommandsFillTheHandheldAndRunTheDay()
+        {
+            using (GameHarness h = new GameHarness())
+            {
+                NewGame(h);
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 4);
+                Assert.Equal("Suspense", h.Pda.currentMusicPlaying);
+                Assert.Equal(1, h.Pda.newThreadCount);
+                Assert.Equal(1, h.Pda.newDataCount);
+                Assert.True(h.Pda.displayAddedValue);
+                Assert.StartsWith("Added - New Thread(1)  and New Data(1)", Call<string>(h, "displayAddType"));
+                Assert.Equal(4, h.Pda.currentKHrs);
+                Assert.NotEmpty(h.Pda.journalList);
+
+                // Visit all three (each uses a day slot and adds threads, data, research and
+                // hypotheses) until the day is finished and Go home is the only choice.
+                OpenAndLeavePda(h);
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 10);
+                Assert.True(h.Pda.checkForVariable("DayFinished", false));
+                Assert.Equal(3, h.Pda.HypothesisList.Count);
+                OpenAndLeavePda(h);
+                Assert.True(h.Until(() => h.Pda.currentStory.sceneId == 11));
+                Assert.Equal(2, h.Pda.currentCaseDay);
+                DisplaySpriteText header = h.Get<List<DisplaySpriteText>>("mySpriteText")[0];
+                Assert.True(h.Until(() => h.Pda.currentStory.sceneId == 12));
+                Assert.Equal("Case: 7512FA - Day 2", header.getText());
+
+                // RANDOM3 sets one of R1 to R3, the Condition plays its alarm, then FLASH8 runs
+                // the red alarm until the ActionFreeze branch takes the NOCHOICE question.
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 15);
+                int r = 0;
+                for (int i = 1; i <= 3; i++)
+                    if (h.Pda.checkForVariable("R" + i, false)) r = i;
+                Assert.NotEqual(0, r);
+                Assert.Equal("alarmShort" + "ABC"[r - 1], h.Get<Cue>("engineSound").Name);
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 16);
+                SceneData scenes = h.Get<SceneData>("myScenes");
+                Assert.True(scenes.isFlashing);
+                Assert.True(h.Until(() => scenes.bgColor == Microsoft.Xna.Framework.Color.DarkRed));
+                Assert.True(h.Until(() => h.Pda.currentStory.sceneId == 17, 900));
+                Assert.False(scenes.isFlashing);
+            }
+        }
+
+        static T Call<T>(GameHarness h, string method)
+        {
+            return (T)typeof(Game1).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(h.game, null);
+        }
+
         static void PressUntil(GameHarness h, int button, System.Func<bool> done)
         {
             Assert.True(h.Until(() =>
