@@ -3,6 +3,7 @@ using System.IO;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Media;
 using StoryMakerWPF;
 using Xunit;
 
@@ -135,9 +136,40 @@ namespace StoryGameEngineV1.Tests
             }
         }
 
-        static T Call<T>(GameHarness h, string method)
+        [Fact]
+        public void Job4_VideoScenesPlayInOrderAndHoldTheTextUntilTheyEndOrLoop()
         {
-            return (T)typeof(Game1).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(h.game, null);
+            using (GameHarness h = new GameHarness())
+            {
+                NewGame(h);
+                Assert.True(h.Until(() => h.Pda.currentStory.sceneId == 2));
+                Assert.True(h.Until(() => h.Get<VideoPlayer>("videoPlayer").State == MediaState.Playing));
+                Assert.True(h.Get<bool>("delayTextDraw"));
+                h.Press(GameHarness.A);
+                Assert.Equal(2, h.Pda.currentStory.sceneId);
+                Assert.True(h.Until(() => !h.Get<bool>("delayTextDraw"), 400));
+                Assert.Equal(MediaState.Stopped, h.Get<VideoPlayer>("videoPlayer").State);
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 3);
+
+                // From scene 18 (reached here as sceneHasEnded reaches a scene), scene 19 plays
+                // the intro clip (play order 1), then loops the second clip, and shows its
+                // dialogue once the loop has begun.
+                Call<object>(h, "getCurrentStory", 18);
+                Call<object>(h, "addNewSpriteText");
+                h.Get<SceneData>("myScenes").selectCurrentScene(h.Pda.currentStory.displayStateId, h.Get<List<DisplayCurrentNew>>("myDisplayList"), h.Get<List<VideoData>>("myVideoList"), true);
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 19);
+                Assert.True(h.Until(() => h.Get<int>("currentVideoPlaying") == 1 && h.Get<VideoPlayer>("videoPlayer").State == MediaState.Playing));
+                Assert.True(h.Get<bool>("delayTextDraw"));
+                Assert.True(h.Until(() => h.Get<bool>("videoIsLooping"), 400));
+                Assert.False(h.Get<bool>("delayTextDraw"));
+                Assert.True(h.Get<VideoPlayer>("videoPlayer").IsLooped);
+                Assert.True(h.Until(() => h.Get<VideoPlayer>("videoPlayer").State == MediaState.Playing));
+            }
+        }
+
+        static T Call<T>(GameHarness h, string method, params object[] arguments)
+        {
+            return (T)typeof(Game1).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(h.game, arguments);
         }
 
         static void PressUntil(GameHarness h, int button, System.Func<bool> done)
