@@ -80,10 +80,10 @@ namespace StoryGameEngineV1.Tests
                 Assert.Equal(101, h.Get<SceneData>("myScenes").previousRefId);
                 Assert.Equal(3, h.Pda.currentStory.questionsModified.Count);
                 h.Until(() => h.game.isAnimationIsFinished);
-                h.Stick(false);
+                h.Stick("N");
                 Assert.Equal(3, h.Get<int>("questionSelected"));
-                h.Stick(true);
-                h.Stick(true);
+                h.Stick("S");
+                h.Stick("S");
                 Assert.Equal(2, h.Get<int>("questionSelected"));
                 h.Press(GameHarness.A);
                 Assert.Equal(9, h.Pda.currentStory.sceneId);
@@ -165,6 +165,58 @@ namespace StoryGameEngineV1.Tests
                 Assert.True(h.Get<VideoPlayer>("videoPlayer").IsLooped);
                 Assert.True(h.Until(() => h.Get<VideoPlayer>("videoPlayer").State == MediaState.Playing));
             }
+        }
+
+        [Fact]
+        public void Job5_HandheldQueuesResearchSelectsAThreadAndSetsTheStoryVariables()
+        {
+            using (GameHarness h = new GameHarness())
+            {
+                NewGame(h);
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 4);
+                PDAGame pda = h.Get<PDAGame>("myPDAGame");
+                PressUntil(h, GameHarness.Start, () => pda.isActive);
+                Assert.Equal(PDAData.PDADisplayState.Securing, h.Pda.displayState);
+                Assert.True(h.Until(() => Shows(pda, "Current Case - (Hypothesis/People)")));
+
+                // Current Case, People (second icon), Kyler's background research.
+                PressUntil(h, GameHarness.A, () => h.Pda.displayState == PDAData.PDADisplayState.CurrentCase);
+                h.Stick("E");
+                PressUntil(h, GameHarness.A, () => h.Pda.displayState == PDAData.PDADisplayState.SelectBackgroundThreads);
+                Assert.Equal("Agent Dale Kyler", h.Pda.currentSelectPerson.personName);
+                PressUntil(h, GameHarness.A, () => h.Pda.displayState == PDAData.PDADisplayState.BackgroundCheck);
+                List<PDAPersonBackgroundResearchData> research = h.Pda.currentSelectPerson.myBackgroundResearchTypes;
+                PressUntil(h, GameHarness.A, () => research[0].hasBeenSelected);
+                Assert.Equal(2, h.Pda.currentFBIHrs);
+                h.Stick("S");
+                PressUntil(h, GameHarness.A, () => research[1].hasBeenSelected);
+                Assert.Equal(0, h.Pda.currentKHrs);
+
+                // Back to the person, down to the threads, select the first.
+                PressUntil(h, GameHarness.B, () => h.Pda.displayState == PDAData.PDADisplayState.SelectBackgroundThreads);
+                h.Stick("S");
+                PressUntil(h, GameHarness.A, () => h.Pda.displayState == PDAData.PDADisplayState.ThreadCheck);
+                PressUntil(h, GameHarness.A, () => h.Pda.currentSelectPerson.myThreads[0].hasBeenSelected);
+
+                h.Press(GameHarness.Start);
+                Assert.True(h.Until(() => !pda.isActive));
+                foreach (string variable in new string[] { "ThreadSelected", "VTHREAD1", "HasHours" })
+                    Assert.True(h.Pda.checkForVariable(variable, false), variable);
+
+                // The story goes on through the Condition that only Working passes, which works
+                // the queued agent research into the journal.
+                Assert.True(h.Until(() => h.Pda.currentStory.sceneId == 7));
+                Assert.True(research[1].hasBeenProcess);
+                Assert.Equal(research[1].journalEntry, h.Pda.journalList[research[1].journalPageNumber - 1].text);
+                Assert.False(h.Pda.checkForVariable("Working", false));
+            }
+        }
+
+        static bool Shows(PDAGame pda, string text)
+        {
+            foreach (DisplaySpriteText block in GameHarness.Get<List<DisplaySpriteText>>(pda, "mySpriteText"))
+                if (block.getText() == text) return true;
+            return false;
         }
 
         static T Call<T>(GameHarness h, string method, params object[] arguments)

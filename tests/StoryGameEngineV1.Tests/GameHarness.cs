@@ -72,12 +72,13 @@ namespace StoryGameEngineV1.Tests
             Frames(2);
         }
 
-        /// <summary>Pushes the left stick down (or up) and lets it go.</summary>
-        public void Stick(bool down)
+        /// <summary>Pushes the left stick to "N", "S", "E" or "W" and lets it go.</summary>
+        public void Stick(string direction)
         {
-            SDL_JoystickSetVirtualAxis(joystick, 1, down ? short.MaxValue : short.MinValue);
+            int axis = ((direction == "E") || (direction == "W")) ? 0 : 1;
+            SDL_JoystickSetVirtualAxis(joystick, axis, ((direction == "S") || (direction == "E")) ? short.MaxValue : short.MinValue);
             Frames(2);
-            SDL_JoystickSetVirtualAxis(joystick, 1, 0);
+            SDL_JoystickSetVirtualAxis(joystick, axis, 0);
             Frames(2);
         }
 
