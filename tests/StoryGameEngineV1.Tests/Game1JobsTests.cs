@@ -212,10 +212,65 @@ namespace StoryGameEngineV1.Tests
             }
         }
 
+        [Fact]
+        public void Job6_SlotSaveAndHandheldSaveAreWrittenAndContinueResumesThem()
+        {
+            string saveRoot;
+            int savedScene;
+            try
+            {
+                using (GameHarness h = new GameHarness())
+                {
+                    saveRoot = h.saveRoot;
+                    PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 4);
+                    Assert.Equal("SAVE 1  -  Empty Slot", h.Pda.currentStory.questionsModified[0].questionText);
+                    PressUntil(h, GameHarness.A, () => h.Pda.currentStory.chapter == "Tutorial4.1");
+                    Assert.True(h.Until(() => h.Get<string>("saveDisplayString").StartsWith("Saving Game")));
+                    Assert.Equal(1, ReadSave(h.SaveFile).lastSavedId);
+
+                    // The handheld's Save Game is refused in trial mode; a test's own call to the
+                    // purchase check reaches the full version, where it saves on leaving.
+                    PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 4);
+                    PDAGame pda = h.Get<PDAGame>("myPDAGame");
+                    PressUntil(h, GameHarness.Start, () => pda.isActive);
+                    Assert.True(h.Until(() => h.Pda.displayState == PDAData.PDADisplayState.Start));
+                    h.Stick("S");
+                    PressUntil(h, GameHarness.A, () => Shows(pda, "User Saves do not work in trial mode - please purchase full game."));
+                    Guide.IsTrialMode = false;
+                    PressUntil(h, GameHarness.A, () => Shows(pda, "Will save into slot - SAVE 1 - upon exit of PDA"));
+                    h.Press(GameHarness.Start);
+                    Assert.True(h.Until(() => ReadSave(h.SaveFile).currentSave.PDASaveData.peopleList.Count > 0));
+                    savedScene = ReadSave(h.SaveFile).currentSave.PDASaveData.currentStory.sceneId;
+                }
+            }
+            finally
+            {
+                Guide.IsTrialMode = true;
+            }
+
+            using (GameHarness h = new GameHarness(saveRoot))
+            {
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 3);
+                Assert.Equal("Continue", h.Pda.currentStory.questionsModified[1].questionText);
+                h.Until(() => h.game.isAnimationIsFinished);
+                h.Stick("S");
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.chapter == "Tutorial4.1");
+                Assert.Equal(savedScene, h.Pda.currentStory.sceneId);
+                Assert.NotEmpty(h.Pda.peopleList);
+                Assert.Same(h.Pda, h.Get<PDAGame>("myPDAGame").myPDAData);
+            }
+        }
+
+        static GameBaseSaveData ReadSave(string file)
+        {
+            using (FileStream stream = File.OpenRead(file))
+                return (GameBaseSaveData)new System.Xml.Serialization.XmlSerializer(typeof(GameBaseSaveData)).Deserialize(stream);
+        }
+
         static bool Shows(PDAGame pda, string text)
         {
             foreach (DisplaySpriteText block in GameHarness.Get<List<DisplaySpriteText>>(pda, "mySpriteText"))
-                if (block.getText() == text) return true;
+                if (block.getText().Replace("\n", " ") == text) return true;
             return false;
         }
 
