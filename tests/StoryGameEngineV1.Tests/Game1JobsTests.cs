@@ -162,8 +162,7 @@ namespace StoryGameEngineV1.Tests
                 Assert.True(h.Get<bool>("delayTextDraw"));
                 Assert.True(h.Until(() => h.Get<bool>("videoIsLooping"), 400));
                 Assert.False(h.Get<bool>("delayTextDraw"));
-                Assert.True(h.Get<VideoPlayer>("videoPlayer").IsLooped);
-                Assert.True(h.Until(() => h.Get<VideoPlayer>("videoPlayer").State == MediaState.Playing));
+                Assert.True(h.Until(() => h.Get<VideoPlayer>("videoPlayer").IsLooped && (h.Get<VideoPlayer>("videoPlayer").State == MediaState.Playing)));
             }
         }
 

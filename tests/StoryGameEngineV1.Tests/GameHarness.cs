@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Storage;
 using Xunit;
 
@@ -28,6 +29,10 @@ namespace StoryGameEngineV1.Tests
         [DllImport("libSDL2-2.0.so.0")]
         static extern IntPtr SDL_JoystickOpen(int deviceIndex);
         [DllImport("libSDL2-2.0.so.0")]
+        static extern int SDL_JoystickDetachVirtual(int deviceIndex);
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern void SDL_JoystickClose(IntPtr joystick);
+        [DllImport("libSDL2-2.0.so.0")]
         static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
         [DllImport("libSDL2-2.0.so.0")]
         static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
@@ -35,6 +40,7 @@ namespace StoryGameEngineV1.Tests
         public Game1 game;
         public string saveRoot;
         IntPtr joystick;
+        int joystickIndex;
         object platform;
         MethodInfo pumpEvents;
 
@@ -44,7 +50,8 @@ namespace StoryGameEngineV1.Tests
             this.saveRoot = saveRoot ?? Path.Combine(Path.GetTempPath(), "storygame-" + Guid.NewGuid().ToString("N"));
             StorageDevice.saveRoot = this.saveRoot;
             game = new Game1();
-            joystick = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
+            joystickIndex = SDL_JoystickAttachVirtual(1, 6, 15, 0);
+            joystick = SDL_JoystickOpen(joystickIndex);
             platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
             pumpEvents = platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
             Frames(2);
@@ -133,8 +140,19 @@ namespace StoryGameEngineV1.Tests
             return output;
         }
 
+        /// <summary>
+        /// The controller is detached, so the next game's is player One again. Disposing a Game
+        /// shuts the process's OpenAL device down without marking it so, and the next game would
+        /// find it gone: the mark is reset for the next game to open it again.
+        /// </summary>
         public void Dispose()
         {
+            SDL_JoystickClose(joystick);
+            SDL_JoystickDetachVirtual(joystickIndex);
+            pumpEvents.Invoke(platform, null);
+            game.Dispose();
+            FieldInfo soundState = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
+            soundState.SetValue(null, Enum.ToObject(soundState.FieldType, 0));
         }
     }
 }

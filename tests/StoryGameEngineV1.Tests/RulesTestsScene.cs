@@ -341,20 +341,17 @@ namespace StoryGameEngineV1.Tests
     // A MonoGame Game with a graphics device, only to load the game's SpriteFont1.
     public class RulesFontFixture : IDisposable
     {
-        public Game game = new Game();
+        public GameHarness harness = new GameHarness();
         public SpriteFont font;
 
         public RulesFontFixture()
         {
-            new GraphicsDeviceManager(game);
-            game.Content.RootDirectory = Path.Combine(AppContext.BaseDirectory, "Content");
-            game.RunOneFrame();
-            font = game.Content.Load<SpriteFont>("SpriteFont1");
+            font = harness.Get<SpriteFont>("myFont");
         }
 
         public void Dispose()
         {
-            game.Dispose();
+            harness.Dispose();
         }
     }
 
