@@ -296,6 +296,51 @@ namespace StoryGameEngineV1.Tests
             PressUntil(h, GameHarness.Start, () => !pda.isActive);
         }
 
+        [Fact]
+        public void ErrorDialogsShowAndActOnTheChoice()
+        {
+            string saveRoot = Path.Combine(Path.GetTempPath(), "storygame-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(saveRoot, "PlayerData"));
+            File.WriteAllText(Path.Combine(saveRoot, "PlayerData", "savegame.sav"), "not a save");
+            try
+            {
+                Guide.IsTrialMode = false;
+                using (GameHarness h = new GameHarness(saveRoot))
+                {
+                    // A save that cannot be read: the load error, then the defaults.
+                    h.Press(GameHarness.A);
+                    Assert.True(h.Until(() => Guide.IsVisible));
+                    h.AnswerBox("Loading Settings Error");
+                    Assert.True(h.Until(() => !Guide.IsVisible && (h.Get<int>("currentError") == 0)));
+                    Assert.Equal(-1, h.Get<GameBaseSaveData>("myGameBaseSaveData").lastSavedId);
+
+                    // The full version's pause menu saves (its first choice) into the slot.
+                    NewGame(h);
+                    File.Delete(h.SaveFile);
+                    h.Press(GameHarness.Back);
+                    h.AnswerBox("Game Options");
+                    Assert.True(h.Until(() => File.Exists(h.SaveFile)));
+
+                    // A pulled controller asks for it back until it is there again.
+                    h.Plug(false);
+                    Assert.True(h.Until(() => Guide.IsVisible));
+                    h.Plug(true);
+                    h.AnswerBox("Controller Disconnected");
+                    h.Frames(30);
+                    Assert.False(Guide.IsVisible);
+
+                    // Quit Current Game (the second choice) exits.
+                    typeof(Game1).GetField("currentError", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(h.game, 10);
+                    Call<object>(h, "updateError", System.Threading.Tasks.Task.FromResult<int?>(1));
+                    Assert.True((bool)typeof(Microsoft.Xna.Framework.Game).GetField("_shouldExit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(h.game));
+                }
+            }
+            finally
+            {
+                Guide.IsTrialMode = true;
+            }
+        }
+
         /// <summary>Presses A from the title through New Game and slot 1 into the case chapter.</summary>
         static void NewGame(GameHarness h)
         {

@@ -50,11 +50,25 @@ namespace StoryGameEngineV1.Tests
             this.saveRoot = saveRoot ?? Path.Combine(Path.GetTempPath(), "storygame-" + Guid.NewGuid().ToString("N"));
             StorageDevice.saveRoot = this.saveRoot;
             game = new Game1();
-            joystickIndex = SDL_JoystickAttachVirtual(1, 6, 15, 0);
-            joystick = SDL_JoystickOpen(joystickIndex);
+            Plug(true);
             platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
             pumpEvents = platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
             Frames(2);
+        }
+
+        /// <summary>Attaches the controller, or pulls it out.</summary>
+        public void Plug(bool attach)
+        {
+            if (attach)
+            {
+                joystickIndex = SDL_JoystickAttachVirtual(1, 6, 15, 0);
+                joystick = SDL_JoystickOpen(joystickIndex);
+            }
+            else
+            {
+                SDL_JoystickClose(joystick);
+                SDL_JoystickDetachVirtual(joystickIndex);
+            }
         }
 
         public string SaveFile
@@ -147,8 +161,7 @@ namespace StoryGameEngineV1.Tests
         /// </summary>
         public void Dispose()
         {
-            SDL_JoystickClose(joystick);
-            SDL_JoystickDetachVirtual(joystickIndex);
+            Plug(false);
             pumpEvents.Invoke(platform, null);
             game.Dispose();
             FieldInfo soundState = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
