@@ -299,15 +299,15 @@ namespace StoryGameEngineV1.Tests
         [Fact]
         public void ErrorDialogsShowAndActOnTheChoice()
         {
-            string saveRoot = Path.Combine(Path.GetTempPath(), "storygame-" + System.Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(saveRoot, "PlayerData"));
-            File.WriteAllText(Path.Combine(saveRoot, "PlayerData", "savegame.sav"), "not a save");
             try
             {
                 Guide.IsTrialMode = false;
-                using (GameHarness h = new GameHarness(saveRoot))
+                using (GameHarness h = new GameHarness())
                 {
-                    // A save that cannot be read: the load error, then the defaults.
+                    // A save that cannot be read (it is read once A picks the player): the load
+                    // error, then the defaults.
+                    Directory.CreateDirectory(Path.GetDirectoryName(h.SaveFile));
+                    File.WriteAllText(h.SaveFile, "not a save");
                     h.Press(GameHarness.A);
                     Assert.True(h.Until(() => Guide.IsVisible));
                     h.AnswerBox("Loading Settings Error");
