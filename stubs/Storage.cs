@@ -9,7 +9,7 @@ namespace Microsoft.Xna.Framework.Storage
     public class StorageDevice
     {
         // Where the containers' folders are made; a test may point it at a temporary folder.
-        public static string saveRoot = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "StoryGameEngineV1");
+        public static string saveRoot = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "StoryGameEngineV1");
 
         static IAsyncResult completed(object value, AsyncCallback callback, object state)
         {
