@@ -956,6 +956,7 @@ namespace StoryGameEngineV1
             myPDAData.displayState = PDAData.PDADisplayState.BackgroundCheck;
             currentMouseRowColumn.columnRow(1, 1);
             selectListStart = currentMouseRowColumn.row;
+            myPDAData.currentResearchItem = new PDAPersonBackgroundResearchData();
             displayBackgroundTextBoxes("");
         }
 
@@ -971,6 +972,7 @@ namespace StoryGameEngineV1
             changeSpriteImage(221, "PDABackgroundResearchThreads", myPDAData.currentSelectPerson.imageName, true);
             myPDAData.displayState = PDAData.PDADisplayState.ThreadCheck;
             selectListStart = currentMouseRowColumn.row;
+            myPDAData.currentThread = new PDAThread();
             displayThreadTextBoxes("");
         }
 
