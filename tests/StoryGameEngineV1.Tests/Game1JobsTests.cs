@@ -131,6 +131,7 @@ namespace StoryGameEngineV1.Tests
                 SceneData scenes = h.Get<SceneData>("myScenes");
                 Assert.True(scenes.isFlashing);
                 Assert.True(h.Until(() => scenes.bgColor == Microsoft.Xna.Framework.Color.DarkRed));
+                Assert.Equal(Microsoft.Xna.Framework.Color.DarkRed, DrawnPixel(h, 1279, 719));
                 Assert.True(h.Until(() => h.Pda.currentStory.sceneId == 17, 900));
                 Assert.False(scenes.isFlashing);
             }
@@ -191,11 +192,24 @@ namespace StoryGameEngineV1.Tests
                 PressUntil(h, GameHarness.A, () => research[1].hasBeenSelected);
                 Assert.Equal(0, h.Pda.currentKHrs);
 
+                // A in a person's empty list acts on nothing (not the item last highlighted).
+                PDAPeople kyler = h.Pda.currentSelectPerson;
+                h.Pda.peopleList.Add(new PDAPeople { personName = "Nobody", imageName = kyler.imageName });
+                h.Stick("W");
+                Assert.Equal("Nobody", h.Pda.currentSelectPerson.personName);
+                h.Press(GameHarness.A);
+                Assert.True(research[1].hasBeenSelected);
+                Assert.Equal(0, h.Pda.currentKHrs);
+                h.Stick("E");
+
                 // Back to the person, down to the threads, select the first.
                 PressUntil(h, GameHarness.B, () => h.Pda.displayState == PDAData.PDADisplayState.SelectBackgroundThreads);
                 h.Stick("S");
                 PressUntil(h, GameHarness.A, () => h.Pda.displayState == PDAData.PDADisplayState.ThreadCheck);
                 PressUntil(h, GameHarness.A, () => h.Pda.currentSelectPerson.myThreads[0].hasBeenSelected);
+                h.Stick("W");
+                h.Press(GameHarness.A);
+                Assert.True(kyler.myThreads[0].hasBeenSelected);
 
                 h.Press(GameHarness.Start);
                 Assert.True(h.Until(() => !pda.isActive));
@@ -257,6 +271,48 @@ namespace StoryGameEngineV1.Tests
                 Assert.Equal(savedScene, h.Pda.currentStory.sceneId);
                 Assert.NotEmpty(h.Pda.peopleList);
                 Assert.Same(h.Pda, h.Get<PDAGame>("myPDAGame").myPDAData);
+            }
+        }
+
+        [Fact]
+        public void WarehousePathPicksASlotThatTheTrialCheckAndSavesReach()
+        {
+            string saveRoot;
+            using (GameHarness h = new GameHarness())
+            {
+                saveRoot = h.saveRoot;
+                h.Press(GameHarness.A);
+                Assert.True(h.Until(() => File.Exists(h.SaveFile)));
+            }
+            string saveFile = Path.Combine(saveRoot, "PlayerData", "savegame.sav");
+            File.WriteAllText(saveFile, File.ReadAllText(saveFile).Replace("<reachedScotch>false<", "<reachedScotch>true<"));
+
+            using (GameHarness h = new GameHarness(saveRoot))
+            {
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 3);
+                Assert.Equal("Return to the warehouse", h.Pda.currentStory.questionsModified[1].questionText);
+                h.Until(() => h.game.isAnimationIsFinished);
+                h.Stick("S");
+                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.chapter == "Tutorial4.1");
+                Assert.Equal(13, h.Pda.currentStory.sceneId);
+                GameBaseSaveData saves = h.Get<GameBaseSaveData>("myGameBaseSaveData");
+                Assert.Equal(1, saves.lastSavedId);
+                Assert.Same(h.Pda, saves.getCurrentGame());
+                Assert.True(h.Until(() => h.Pda.checkForVariable("TrialMode", false)));
+            }
+        }
+
+        /// <summary>The colour of one pixel of the frame that Game1.Draw draws now.</summary>
+        static Microsoft.Xna.Framework.Color DrawnPixel(GameHarness h, int x, int y)
+        {
+            using (RenderTarget2D target = new RenderTarget2D(h.game.GraphicsDevice, 1280, 720))
+            {
+                h.game.GraphicsDevice.SetRenderTarget(target);
+                Call<object>(h, "Draw", new Microsoft.Xna.Framework.GameTime());
+                h.game.GraphicsDevice.SetRenderTarget(null);
+                Microsoft.Xna.Framework.Color[] pixel = new Microsoft.Xna.Framework.Color[1];
+                target.GetData(0, new Microsoft.Xna.Framework.Rectangle(x, y, 1, 1), pixel, 0, 1);
+                return pixel[0];
             }
         }
 
