@@ -263,11 +263,7 @@ namespace StoryGameEngineV1.Tests
 
             using (GameHarness h = new GameHarness(saveRoot))
             {
-                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 3);
-                Assert.Equal("Continue", h.Pda.currentStory.questionsModified[1].questionText);
-                h.Until(() => h.game.isAnimationIsFinished);
-                h.Stick("S");
-                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.chapter == "Tutorial4.1");
+                PickSecondMainMenuChoice(h, "Continue");
                 Assert.Equal(savedScene, h.Pda.currentStory.sceneId);
                 Assert.NotEmpty(h.Pda.peopleList);
                 Assert.Same(h.Pda, h.Get<PDAGame>("myPDAGame").myPDAData);
@@ -277,29 +273,35 @@ namespace StoryGameEngineV1.Tests
         [Fact]
         public void WarehousePathPicksASlotThatTheTrialCheckAndSavesReach()
         {
-            string saveRoot;
+            string saveRoot, saveFile;
             using (GameHarness h = new GameHarness())
             {
                 saveRoot = h.saveRoot;
+                saveFile = h.SaveFile;
                 h.Press(GameHarness.A);
                 Assert.True(h.Until(() => File.Exists(h.SaveFile)));
             }
-            string saveFile = Path.Combine(saveRoot, "PlayerData", "savegame.sav");
             File.WriteAllText(saveFile, File.ReadAllText(saveFile).Replace("<reachedScotch>false<", "<reachedScotch>true<"));
 
             using (GameHarness h = new GameHarness(saveRoot))
             {
-                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 3);
-                Assert.Equal("Return to the warehouse", h.Pda.currentStory.questionsModified[1].questionText);
-                h.Until(() => h.game.isAnimationIsFinished);
-                h.Stick("S");
-                PressUntil(h, GameHarness.A, () => h.Pda.currentStory.chapter == "Tutorial4.1");
+                PickSecondMainMenuChoice(h, "Return to the warehouse");
                 Assert.Equal(13, h.Pda.currentStory.sceneId);
                 GameBaseSaveData saves = h.Get<GameBaseSaveData>("myGameBaseSaveData");
                 Assert.Equal(1, saves.lastSavedId);
                 Assert.Same(h.Pda, saves.getCurrentGame());
                 Assert.True(h.Until(() => h.Pda.checkForVariable("TrialMode", false)));
             }
+        }
+
+        /// <summary>From the title to the main menu, where the second choice shown leads into the case chapter.</summary>
+        static void PickSecondMainMenuChoice(GameHarness h, string choice)
+        {
+            PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 3);
+            Assert.Equal(choice, h.Pda.currentStory.questionsModified[1].questionText);
+            h.Until(() => h.game.isAnimationIsFinished);
+            h.Stick("S");
+            PressUntil(h, GameHarness.A, () => h.Pda.currentStory.chapter == "Tutorial4.1");
         }
 
         /// <summary>The colour of one pixel of the frame that Game1.Draw draws now.</summary>
