@@ -494,9 +494,9 @@ namespace StoryGameEngineV1
         {
             bool containerOpened;
             IAsyncResult openResult;
-            StorageContainer container;
+            StorageContainer container = null;
             string fileName;
-            Stream stream;
+            Stream stream = null;
             XmlSerializer serializer;
 
             if (loadType == "X") return;
@@ -570,6 +570,8 @@ namespace StoryGameEngineV1
                 }
                 catch
                 {
+                    if (stream != null) stream.Close();
+                    if (container != null) container.Dispose();
                     loadType = "X";
                     // A failure before the container opened is reported as device error 1; a
                     // failure afterwards as load error 3.
@@ -601,6 +603,8 @@ namespace StoryGameEngineV1
                 }
                 catch
                 {
+                    if (stream != null) stream.Close();
+                    if (container != null) container.Dispose();
                     loadType = "X";
                     currentError = 2;
                 }
@@ -631,6 +635,8 @@ namespace StoryGameEngineV1
                 }
                 catch
                 {
+                    if (stream != null) stream.Close();
+                    if (container != null) container.Dispose();
                     loadType = "X";
                     currentError = 2;
                 }
@@ -661,6 +667,8 @@ namespace StoryGameEngineV1
                 }
                 catch
                 {
+                    if (stream != null) stream.Close();
+                    if (container != null) container.Dispose();
                     loadType = "X";
                     currentError = 2;
                 }
@@ -1309,7 +1317,7 @@ namespace StoryGameEngineV1
                 consolidatedText = "";
 
             
-                myPDAData.currentStory.questionsModified = myPDAData.questionListAdjusted(myPDAData.currentStory.questions);
+                myPDAData.currentStory.questionsModified = myPDAData.questionListAdjusted(myPDAData.currentStory.questions).ConvertAll(q => new QuestionData { id = q.id, questionText = q.questionText, sceneId = q.sceneId, variableAdded = q.variableAdded });
                 questionsAvailable = myPDAData.currentStory.questionsModified.Count();
 
 
@@ -1323,8 +1331,8 @@ namespace StoryGameEngineV1
                 {
                     newQText = changeSaveTextForDialogue(q.questionText);
 
-                    // Slot labels overwrite questionText on the shared question object, so the raw
-                    // slot text is gone after the first display.
+                    // Slot labels go on the copies above, so the chapter's questions keep their
+                    // raw slot text for the next display.
                     q.questionText = newQText;
 
 
@@ -2290,7 +2298,7 @@ namespace StoryGameEngineV1
                     }
                     catch
                     {
-                        System.Console.WriteLine("THREAD Number error " + q.variableName.Substring(5));
+                        System.Console.WriteLine("THREAD Number error " + q.variableName.Substring(4));
                     }
                 }
                 else if (substringSafe(q.variableName, 0, 8) == "RESEARCH")

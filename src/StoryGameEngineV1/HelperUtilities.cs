@@ -50,10 +50,8 @@ namespace StoryGameEngineV1
                 }
             }
 
-            // These two are added after the duplicate check, so either name appears twice if a
-            // sprite already uses it.
-            rawStringList.Add("PDA");
-            rawStringList.Add("Base");
+            addUniqueStringRaw("PDA");
+            addUniqueStringRaw("Base");
             return rawStringList;
         }
 
@@ -101,9 +99,9 @@ namespace StoryGameEngineV1
                 number += getRandomRange(Upper);
             }
 
-            // The integer division truncates before Convert runs: rolls 3 and 4 give 7 / 2 = 3.
-            // Zero tries throws DivideByZeroException.
-            number = Convert.ToInt32( number / tries);
+            // Convert rounds the exact average: rolls 3 and 4 give 3.5, which becomes 4.
+            // Zero tries throws OverflowException.
+            number = Convert.ToInt32( (double)number / tries);
             return number;
         }
 

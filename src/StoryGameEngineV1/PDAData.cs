@@ -428,27 +428,22 @@ namespace StoryGameEngineV1
             return false;
         }
 
-        /// <summary>
-        /// The hypothesis and data checks sit inside the person loop. With an empty peopleList,
-        /// unread hypotheses or data are never reported. With several people, those lists are
-        /// rescanned once per person.
-        /// </summary>
         public Boolean hasNewCurrentCase()
         {
+            foreach (PDAHypothesisData hypothesis in HypothesisList)
+            {
+                if (hypothesis.hasBeenRead == false) return true;
+            }
+            foreach (GenericPair data in DataList)
+            {
+                if (data.hasBeenRead == false) return true;
+            }
             //people list entries
             foreach(PDAPeople person in peopleList)
             {
                 foreach (PDAPersonBackgroundResearchData research in person.myBackgroundResearchTypes)
                 {
                     if (research.hasBeenRead == false) return true; 
-                }
-                foreach (PDAHypothesisData hypothesis in HypothesisList)
-                {
-                    if (hypothesis.hasBeenRead == false) return true;
-                }
-                foreach (GenericPair data in DataList)
-                {
-                    if (data.hasBeenRead == false) return true;
                 }
                 foreach(PDAThread thread in person.myThreads)
                 {
@@ -1626,6 +1621,7 @@ namespace StoryGameEngineV1
             tempHyp.strength = currentStrength;//strong
             tempHyp.strengthText = adjustHypothesis.getRating(tempHyp.strength);
             tempHyp.variable = "MacKH3";
+            tempHyp.refId = 7;
             return tempHyp;
 
         }

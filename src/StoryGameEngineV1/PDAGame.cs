@@ -471,39 +471,34 @@ namespace StoryGameEngineV1
                 atMin = true;
                 atMax = true;
             }
-            // When neither end is reached, the arrows keep their last visibility. Moving from page
-            // 1 to 2 to 3 of 5 therefore relies on the earlier page having shown both.
-            if ((atMax) || (atMin))
+            foreach (DisplayCurrentNew displayCurrent in myDisplayList)
             {
-                foreach (DisplayCurrentNew displayCurrent in myDisplayList)
+                foreach (ImageGroup thisImageGroup in displayCurrent.myImageGroup)
                 {
-                    foreach (ImageGroup thisImageGroup in displayCurrent.myImageGroup)
+                    if (thisImageGroup.groupLocalName == "PDAMessageWindowBig")
                     {
-                        if (thisImageGroup.groupLocalName == "PDAMessageWindowBig")
+                        foreach (BaseSpriteData thisFrame in thisImageGroup.spriteData)
                         {
-                            foreach (BaseSpriteData thisFrame in thisImageGroup.spriteData)
+                            if (thisFrame.baseImageName == "_0014_ArrowRight")
                             {
-                                if (thisFrame.baseImageName == "_0014_ArrowRight")
-                                {
-                                    if (atMax)
-                                        thisFrame.isDisplayed = false;
-                                    else
-                                        thisFrame.isDisplayed = true;
-                                }
-                                else if (thisFrame.baseImageName == "_0015_ArrowLeft")
-                                {
-                                    if (atMin)
-                                        thisFrame.isDisplayed = false;
-                                    else
-                                        thisFrame.isDisplayed = true;
-                                }
-                                    
+                                if (atMax)
+                                    thisFrame.isDisplayed = false;
+                                else
+                                    thisFrame.isDisplayed = true;
                             }
+                            else if (thisFrame.baseImageName == "_0015_ArrowLeft")
+                            {
+                                if (atMin)
+                                    thisFrame.isDisplayed = false;
+                                else
+                                    thisFrame.isDisplayed = true;
+                            }
+                                
                         }
-
                     }
 
                 }
+
             }
             DisplaySpriteText jText = new DisplaySpriteText();
             jText.groupName = "PDAMessageWindowBig";
@@ -2368,7 +2363,7 @@ namespace StoryGameEngineV1
 
                     }
                 }
-                if (checkCol != currentMouseRowColumn)
+                if ((checkCol.row != currentMouseRowColumn.row) || (checkCol.column != currentMouseRowColumn.column))
                     return true;
                 else
                     return false;

@@ -222,7 +222,27 @@ namespace StoryGameEngineV1.Tests
                 Assert.True(research[1].hasBeenProcess);
                 Assert.Equal(research[1].journalEntry, h.Pda.journalList[research[1].journalPageNumber - 1].text);
                 Assert.False(h.Pda.checkForVariable("Working", false));
+
+                // The journal opens at its last page; one page back, both arrows show.
+                h.Pda.addToJournal("Another page");
+                PressUntil(h, GameHarness.Start, () => pda.isActive);
+                Assert.True(h.Until(() => h.Pda.displayState == PDAData.PDADisplayState.Start));
+                h.Stick("E");
+                PressUntil(h, GameHarness.A, () => h.Pda.displayState == PDAData.PDADisplayState.Journal);
+                Assert.False(ArrowShown(pda, "_0014_ArrowRight"));
+                h.Stick("W");
+                Assert.Equal(h.Pda.journalList.Count - 1, GameHarness.Get<int>(pda, "journalPageNumber"));
+                Assert.True(ArrowShown(pda, "_0014_ArrowRight") && ArrowShown(pda, "_0015_ArrowLeft"));
             }
+        }
+
+        static bool ArrowShown(PDAGame pda, string arrow)
+        {
+            foreach (DisplayCurrentNew display in GameHarness.Get<List<DisplayCurrentNew>>(pda, "myDisplayList"))
+                foreach (ImageGroup group in display.myImageGroup)
+                    foreach (BaseSpriteData sprite in group.spriteData)
+                        if ((group.groupLocalName == "PDAMessageWindowBig") && (sprite.baseImageName == arrow)) return sprite.isDisplayed;
+            return false;
         }
 
         [Fact]
@@ -236,6 +256,8 @@ namespace StoryGameEngineV1.Tests
                 {
                     saveRoot = h.saveRoot;
                     PressUntil(h, GameHarness.A, () => h.Pda.currentStory.sceneId == 4);
+                    Assert.Equal("SAVE 1  -  Empty Slot", h.Pda.currentStory.questionsModified[0].questionText);
+                    Call<object>(h, "addNewSpriteText");
                     Assert.Equal("SAVE 1  -  Empty Slot", h.Pda.currentStory.questionsModified[0].questionText);
                     PressUntil(h, GameHarness.A, () => h.Pda.currentStory.chapter == "Tutorial4.1");
                     Assert.True(h.Until(() => h.Get<string>("saveDisplayString").StartsWith("Saving Game")));
@@ -371,6 +393,7 @@ namespace StoryGameEngineV1.Tests
                     h.AnswerBox("Loading Settings Error");
                     Assert.True(h.Until(() => !Guide.IsVisible && (h.Get<int>("currentError") == 0)));
                     Assert.Equal(-1, h.Get<GameBaseSaveData>("myGameBaseSaveData").lastSavedId);
+                    File.Open(h.SaveFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 
                     // The full version's pause menu saves (its first choice) into the slot.
                     NewGame(h);

@@ -209,6 +209,15 @@ namespace StoryGameEngineV1.Tests
             Assert.True(moore.isSelected);
             Assert.False(williams.isSelected);
             Assert.False(has(pda, "MacKH1"));
+
+            // Holly's hypothesis is rebuilt from the alibi and money findings.
+            pda.addHypothesis(7);
+            pda.addVariables("MooreNoAlibi", false);
+            pda.addVariables("HollyHasMoney", false);
+            pda.updateHypothesis();
+            PDAHypothesisData holly = pda.HypothesisList.Find(x => x.refId == 7);
+            Assert.Contains("She has a lot of money with limited income.", holly.displayText);
+            Assert.Equal(5, holly.strength);
         }
 
         [Fact]
