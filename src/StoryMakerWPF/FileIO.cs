@@ -4,8 +4,8 @@ using System.Xml.Serialization;
 namespace StoryMakerWPF
 {
     /// <summary>
-    /// Each method opens and closes its own stream; a missing file or bad XML throws and the stream
-    /// is left unclosed.
+    /// Each method opens and closes its own stream; a missing file or bad XML throws, and the load
+    /// methods still close their stream on the way out.
     /// </summary>
     class FileIO
     {
@@ -14,7 +14,7 @@ namespace StoryMakerWPF
         {
             // The path is relative to the current working directory, and fileName is given without
             // the .xml extension.
-            FileStream fs = new FileStream("Content/XML/" + fileName + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read);
+            using FileStream fs = new FileStream("Content/XML/" + fileName + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             XmlSerializer reader = new XmlSerializer(typeof(SampleData));
 
             SampleData tempInput = (SampleData)reader.Deserialize(fs);
@@ -24,7 +24,7 @@ namespace StoryMakerWPF
 
 		public SceneData loadDataScene(string fileName)
         {
-            FileStream fs = new FileStream("Content/XML/" + fileName + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read);
+            using FileStream fs = new FileStream("Content/XML/" + fileName + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             XmlSerializer reader = new XmlSerializer(typeof(SceneData));
 
             SceneData tempInput = (SceneData)reader.Deserialize(fs);
@@ -35,7 +35,7 @@ namespace StoryMakerWPF
         public ThreadSaveList loadThreadMaster()
         {
             // Fixed file name, so only one thread master list exists under the content folder.
-            FileStream fs = new FileStream("Content/XML/threadMasterList.xml", FileMode.Open, FileAccess.Read, FileShare.Read);
+            using FileStream fs = new FileStream("Content/XML/threadMasterList.xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             XmlSerializer reader = new XmlSerializer(typeof(ThreadSaveList));
 
             ThreadSaveList tempInput = (ThreadSaveList)reader.Deserialize(fs);
@@ -45,7 +45,7 @@ namespace StoryMakerWPF
 
         public ResearchSaveList loadResearchMaster()
         {
-            FileStream fs = new FileStream("Content/XML/ResearchList.xml", FileMode.Open, FileAccess.Read, FileShare.Read);
+            using FileStream fs = new FileStream("Content/XML/ResearchList.xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             XmlSerializer reader = new XmlSerializer(typeof(ResearchSaveList));
 
             ResearchSaveList tempInput = (ResearchSaveList)reader.Deserialize(fs);
@@ -101,7 +101,7 @@ namespace StoryMakerWPF
         /// </summary>
         public StoryGameEngineV1.PDAData loadPDAData(string fileName)
         {
-            FileStream fs = new FileStream("C:\\FBIGameXML\\" + fileName + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read);
+            using FileStream fs = new FileStream("C:\\FBIGameXML\\" + fileName + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             XmlSerializer reader = new XmlSerializer(typeof(StoryGameEngineV1.PDAData));
 
             StoryGameEngineV1.PDAData tempInput = (StoryGameEngineV1.PDAData)reader.Deserialize(fs);

@@ -70,7 +70,7 @@ namespace StoryMakerWPF
                 {
                     foreach (BaseSpriteData myBaseImage in myImageGroup.spriteData)
                     {
-                        addDisplayInstanceShort(transId, myBaseImage.tempRef, 0, 0, 0);
+                        addDisplayInstance(transId, myImageGroup.groupLocalName, myBaseImage.baseImageName, 0, 0, 0);
                     }
                 }
             }

@@ -125,6 +125,11 @@ namespace StoryGameEngineV1.Tests
             data.selectCurrentScene(20, display, videos, true);
             Assert.Equal(2, videos.Count);
             Assert.True(videos[1].repeatPlay && !videos[0].repeatPlay);
+
+            // A whole group's instances name its own sprites, though other groups' sprites share their reference.
+            data.scenes[0].addDisplayInstanceGroup(9, "Lamp");
+            List<DisplayInstance> added = data.scenes[0].myDisplayInstanceList.FindAll(d => d.id == 9);
+            Assert.Equal(new[] { "Lamp/Lamp0", "Lamp/Lamp1" }, added.ConvertAll(d => d.groupName + "/" + d.baseImageName));
         }
 
         [Fact]
