@@ -52,14 +52,13 @@ namespace StoryGameEngineV1
                 groupMoveLogic();
             }
 
-            return isAnimationGoing();
+            return hasAnimationStopped();
         }
 
         /// <summary>
-        /// Reports whether motion has stopped, despite the name; looping and ping-pong sprites
-        /// never hold it back.
+        /// Looping and ping-pong sprites never hold it back.
         /// </summary>
-        private bool isAnimationGoing()
+        private bool hasAnimationStopped()
         {
             if (!hasRanInternalAnimation)
                 return false;
@@ -111,12 +110,11 @@ namespace StoryGameEngineV1
                             isGroupMoveAnimating = true;
                             moveTest = true;
                             myImage.currentCount += 1;
-                            // The division takes the types of currentCount and maxCount; with
-                            // maxCount 20, each tick adds 0.05 until the value reaches 1.
-                            myImage.offsetTimingValue = (float)(myImage.currentCount / myImage.maxCount);
+                            // With maxCount 20, each tick adds 0.05 until the value reaches 1.
+                            myImage.offsetTimingValue = myImage.currentCount / myImage.maxCount;
                             // SmoothStep eases from 0 to -1280 so the group leaves the screen
                             // entirely to the left.
-                            myImage.positionOffset = Vector2.SmoothStep(new Vector2(0, 0), new Vector2((int)-1280, (int)0), myImage.offsetTimingValue);
+                            myImage.positionOffset = Vector2.SmoothStep(new Vector2(0, 0), new Vector2(-1280, 0), myImage.offsetTimingValue);
                         }
                         else
                         {
@@ -140,7 +138,7 @@ namespace StoryGameEngineV1
                                 isGroupMoveAnimating = true;
                                 moveTest = true;
                                 myImage.currentCount += 1;
-                                myImage.offsetTimingValue = (float)(myImage.currentCount / myImage.maxCount);
+                                myImage.offsetTimingValue = myImage.currentCount / myImage.maxCount;
                                 // Mirror of the slide-off: starts one screen width to the right
                                 // and eases back to zero.
                                 myImage.positionOffset = Vector2.SmoothStep(new Vector2(1280, 0), new Vector2(0, 0), myImage.offsetTimingValue);

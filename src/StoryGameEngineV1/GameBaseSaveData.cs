@@ -127,8 +127,7 @@ namespace StoryGameEngineV1
                         return data.PDASaveData;
                     }
                 }
-                PDAData test = new PDAData();
-                return test;
+                return new PDAData();
             }
     }
 }

@@ -35,9 +35,9 @@ namespace StoryGameEngineV1
                             {
                                 if (smd.sceneId == srlp.sceneId)
                                 {
-                                    foreach (ImageGroup imageGegk in smd.imageGroup)
+                                    foreach (ImageGroup imageG in smd.imageGroup)
                                     {
-                                        foreach (BaseSpriteData bSprite in imageGegk.spriteData)
+                                        foreach (BaseSpriteData bSprite in imageG.spriteData)
                                         {
                                             addUniqueStringRaw(bSprite.myTextureMapName);
                                             

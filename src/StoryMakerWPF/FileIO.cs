@@ -17,9 +17,7 @@ namespace StoryMakerWPF
             using FileStream fs = new FileStream("Content/XML/" + fileName + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             XmlSerializer reader = new XmlSerializer(typeof(SampleData));
 
-            SampleData tempInput = (SampleData)reader.Deserialize(fs);
-            fs.Close();
-            return tempInput;
+            return (SampleData)reader.Deserialize(fs);
         }
 
 		public SceneData loadDataScene(string fileName)
@@ -27,9 +25,7 @@ namespace StoryMakerWPF
             using FileStream fs = new FileStream("Content/XML/" + fileName + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             XmlSerializer reader = new XmlSerializer(typeof(SceneData));
 
-            SceneData tempInput = (SceneData)reader.Deserialize(fs);
-            fs.Close();
-            return tempInput;
+            return (SceneData)reader.Deserialize(fs);
         }
 
         public ThreadSaveList loadThreadMaster()
@@ -38,9 +34,7 @@ namespace StoryMakerWPF
             using FileStream fs = new FileStream("Content/XML/threadMasterList.xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             XmlSerializer reader = new XmlSerializer(typeof(ThreadSaveList));
 
-            ThreadSaveList tempInput = (ThreadSaveList)reader.Deserialize(fs);
-            fs.Close();
-            return tempInput;
+            return (ThreadSaveList)reader.Deserialize(fs);
         }
 
         public ResearchSaveList loadResearchMaster()
@@ -48,9 +42,7 @@ namespace StoryMakerWPF
             using FileStream fs = new FileStream("Content/XML/ResearchList.xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             XmlSerializer reader = new XmlSerializer(typeof(ResearchSaveList));
 
-            ResearchSaveList tempInput = (ResearchSaveList)reader.Deserialize(fs);
-            fs.Close();
-            return tempInput;
+            return (ResearchSaveList)reader.Deserialize(fs);
         }
 
         public void saveData(SampleData sampleData, string fileName)
@@ -104,9 +96,7 @@ namespace StoryMakerWPF
             using FileStream fs = new FileStream("C:\\FBIGameXML\\" + fileName + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             XmlSerializer reader = new XmlSerializer(typeof(StoryGameEngineV1.PDAData));
 
-            StoryGameEngineV1.PDAData tempInput = (StoryGameEngineV1.PDAData)reader.Deserialize(fs);
-            fs.Close();
-            return tempInput;
+            return (StoryGameEngineV1.PDAData)reader.Deserialize(fs);
         }
 
     }

@@ -40,7 +40,7 @@ namespace StoryMakerWPF
         /// <summary>
         /// Starts with alpha 0, so no fade overlay shows until a fade runs.
         /// </summary>
-        public Color fadeColor = new Color(0, 0, 0, 0);
+        public Color fadeColor = Color.Transparent;
         public bool isFadeOut = false;
         public bool isFadeIn = false;
         private bool isFade = false;
@@ -48,7 +48,7 @@ namespace StoryMakerWPF
         private bool hasSoundEvent = false;
         public bool hasFiredSoundEvent = false;
 
-        public Color bgColor = Color.FromNonPremultiplied(0, 0, 0, 255);
+        public Color bgColor = Color.Black;
 
         public bool isFlashing = false;
         public bool hasFlashingStopped = false; //has completed the flash
@@ -62,7 +62,7 @@ namespace StoryMakerWPF
 
 
         private TimeSpan fastFashTimer = TimeSpan.FromMilliseconds(250);
-        private double changeFastFastATimer = 0;
+        private double changeProgressFastFlash = 0;
 
 
         private List<string> soundEventList = new List<string>();
@@ -99,7 +99,7 @@ namespace StoryMakerWPF
                 hasFlashingStopped = false;
                 changeProgressFlash = 0;
                 changeProgressMiniFlash = 0;
-                bgColor = Color.FromNonPremultiplied(0, 0, 0, 255);
+                bgColor = Color.Black;
                 vibrateA = 0;
                 vibrateB = 0;
             }
@@ -145,14 +145,14 @@ namespace StoryMakerWPF
                 setMiniFlashTimer(changeProgressFlash);
                 changeProgressMiniFlash += elapsedTime / flashingMiniTimer.TotalMilliseconds;
 
-                changeFastFastATimer += elapsedTime / fastFashTimer.TotalMilliseconds;
+                changeProgressFastFlash += elapsedTime / fastFashTimer.TotalMilliseconds;
 
                 // After the red part of a pulse the screen goes back to black. Pinning the value
                 // at 2 keeps it past 1 until the pulse cycle resets it.
-                if (changeFastFastATimer > 1)
+                if (changeProgressFastFlash > 1)
                 {
-                    bgColor = Color.FromNonPremultiplied(0, 0, 0, 255);
-                    changeFastFastATimer = 2;
+                    bgColor = Color.Black;
+                    changeProgressFastFlash = 2;
                     // Vibration stops only while the pulse is under 65% done; after that it keeps
                     // the last strength until the next red part.
                     if (changeProgressMiniFlash < 0.65f)
@@ -171,19 +171,19 @@ namespace StoryMakerWPF
                 if (changeProgressMiniFlash > 1)
                 {
                     changeProgressMiniFlash = 0;
-                    changeFastFastATimer = 0;
+                    changeProgressFastFlash = 0;
                 }
 
                 // At the end of the flash everything resets and hasFlashingStopped tells the
                 // caller the flash has completed.
                 if (changeProgressFlash > 1)
                 {
-                    bgColor = Color.FromNonPremultiplied(0, 0, 0, 255);
+                    bgColor = Color.Black;
                     isFlashing = false;
                     hasFlashingStopped = true;
                     changeProgressFlash = 0;
                     changeProgressMiniFlash = 0;
-                    changeFastFastATimer = 0;
+                    changeProgressFastFlash = 0;
                 }
             }
         }
@@ -357,16 +357,16 @@ namespace StoryMakerWPF
                                 myGroup.currentCount = 0;
                             }
                         }
-                        DisplayCurrentNew myDisplayCurrentNew2 = new DisplayCurrentNew();
-                        myDisplayCurrentNew2.transition = DisplayCurrentNew.transitionType.MoveOnRight;
+                        DisplayCurrentNew myIncomingDisplay = new DisplayCurrentNew();
+                        myIncomingDisplay.transition = DisplayCurrentNew.transitionType.MoveOnRight;
                         foreach (ImageGroup myGroup in tempList)
                         {
                             myGroup.offsetTimingValue = 0;
                             myGroup.currentCount = 0;
                             myGroup.positionOffset = new Vector2(1280, 0);
-                            myDisplayCurrentNew2.myImageGroup.Add(myGroup);
+                            myIncomingDisplay.myImageGroup.Add(myGroup);
                         }
-                        displayList.Add(myDisplayCurrentNew2);
+                        displayList.Add(myIncomingDisplay);
                         previousRefId = refUniqueId;
                     }
                 }
@@ -419,17 +419,17 @@ namespace StoryMakerWPF
         /// </summary>
         public void cleanupPreviousDisplayList(List<DisplayCurrentNew> displayList)
         {
-            bool hasFinishedBounce = true;
+            bool hasRemovedEntry = true;
 
-            while (hasFinishedBounce)
+            while (hasRemovedEntry)
             {
-                hasFinishedBounce = false;
+                hasRemovedEntry = false;
                 foreach (DisplayCurrentNew thisDisplay in displayList)
                 {
                     if (thisDisplay.transition == DisplayCurrentNew.transitionType.FinishedRemove)
                     {
                         displayList.Remove(thisDisplay);
-                        hasFinishedBounce = true;
+                        hasRemovedEntry = true;
                         break;
                     }
                 }
@@ -444,12 +444,12 @@ namespace StoryMakerWPF
         {
             if (displayList.Count == 0) return false;
 
-            string on = "", next = "";
+            string current = "", next = "";
             foreach (DisplayCurrentNew myDisplayCurrentNew in displayList)
             {
                 foreach (ImageGroup myGroup in myDisplayCurrentNew.myImageGroup)
                 {
-                    on = myGroup.baseTransitionalGroup;  // img_12_A_Transition
+                    current = myGroup.baseTransitionalGroup;  // img_12_A_Transition
                     break;
                 }
             }
@@ -461,7 +461,7 @@ namespace StoryMakerWPF
                 break;
             }
 
-            if (next != on)
+            if (next != current)
             {
                 return true;
             }
@@ -476,7 +476,7 @@ namespace StoryMakerWPF
         /// </summary>
         private void addImageGrouptoDisplay(int sceneId, int transId, List<ImageGroup> tempList)
         {
-            bool flag = false;
+            bool isAlreadyListed = false;
             foreach (SceneMasterData mySceneMasterData in scenes)
             {
                 if (mySceneMasterData.sceneId == sceneId)
@@ -491,13 +491,13 @@ namespace StoryMakerWPF
                                 if (myImageGroup.groupLocalName == myDisplayInstance.groupName)
                                 {
                                     //check that the image group isnt already in the list
-                                    flag = false;
+                                    isAlreadyListed = false;
                                     foreach (ImageGroup myCheckGroup in tempList)
                                     {
                                         if (myCheckGroup.groupLocalName == myImageGroup.groupLocalName)
-                                            flag = true;
+                                            isAlreadyListed = true;
                                     }
-                                    if (!flag)
+                                    if (!isAlreadyListed)
                                     {
                                         tempList.Add(myImageGroup);
                                     }
