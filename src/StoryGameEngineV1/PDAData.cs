@@ -193,14 +193,14 @@ namespace StoryGameEngineV1
             Boolean haveThreads = false;
             foreach (PDAPeople currentPerson in peopleList)
             {
-                foreach (PDAThread currentThread in currentPerson.myThreads)
+                foreach (PDAThread thread in currentPerson.myThreads)
                 {
-                    if (currentThread.hasBeenSelected == true)
+                    if (thread.hasBeenSelected == true)
                     {
                         // Each selected thread gets its id appended, for example id 3 gives
                         // "VTHREAD3". Duplicates are harmless because addVariableToList ignores a
                         // name already stored.
-                        addVariables("VTHREAD" + currentThread.id, false);//added back in to capture new ones
+                        addVariables("VTHREAD" + thread.id, false);//added back in to capture new ones
                         haveThreads = true;
                     }
                 }
@@ -288,14 +288,12 @@ namespace StoryGameEngineV1
             if (isPrefix)
             {
                 int varNameLength = varName.Length;
-                String testString = "";
-                foreach (variableData v in this.storedVariables)
+                foreach (variableData v in storedVariables)
                 {
                     if (v.name.Length > varName.Length)
                     {
                         // The length check above guarantees Substring has enough characters here,
                         // so this cannot throw on a short name.
-                        testString = v.name.Substring(0, varNameLength);
                         if (v.name.Substring(0, varNameLength) == varName)
                             removeList.Add(v);
                     }
@@ -304,14 +302,14 @@ namespace StoryGameEngineV1
             else
             {
                 //can't remove from a list that your running through
-                foreach (variableData v in this.storedVariables)
+                foreach (variableData v in storedVariables)
                 {
                     if (v.name == varName) removeList.Add(v);
                 }
             }
             foreach(variableData v in removeList)
             {
-                this.storedVariables.Remove(v);
+                storedVariables.Remove(v);
             }
 
         }
@@ -505,18 +503,18 @@ namespace StoryGameEngineV1
         /// </summary>
         public void addToSave(String text)
         {
-            bool isNotAdd;
+            bool isIdFree;
             GenericPair newItem = new GenericPair();
             newItem.text = text;
             //add back in the time queues
             for (int i = 1; i < 1000; i++)
             {
-                isNotAdd = true;
+                isIdFree = true;
                 foreach (GenericPair item in SaveList)
                 {
-                    if (item.id == i) isNotAdd = false;
+                    if (item.id == i) isIdFree = false;
                 }
-                if (isNotAdd)
+                if (isIdFree)
                 {
                     newItem.id = i;
                     break;
@@ -547,12 +545,12 @@ namespace StoryGameEngineV1
         //PDA - add text and add number to the journal - called from outside
         public int addToJournal(String text)
         {
-            Boolean isNotAdd = false;
+            Boolean isIdTaken = false;
 
             GenericPair newItem = new GenericPair();
             newItem.text = text;
             //make sure that its not a repeat of adding at the same time or not - if repeats, return repeat id
-            foreach (GenericPair g in this.journalList)
+            foreach (GenericPair g in journalList)
             {
                 if (g.text == text)
                     return g.id;
@@ -561,17 +559,17 @@ namespace StoryGameEngineV1
 
             for (int i = 1; i < 1000; i++)
             {
-                isNotAdd = false;
+                isIdTaken = false;
                 foreach (GenericPair item in journalList)
                 {
                     if (item.id == i)
                     {
-                        isNotAdd = true;
+                        isIdTaken = true;
                         break;
                     }
                 }
                 newItem.id = i;
-                if (isNotAdd == false) break;
+                if (isIdTaken == false) break;
             }
             journalList.Add(newItem);
             return newItem.id;
@@ -584,7 +582,6 @@ namespace StoryGameEngineV1
         public Boolean addToResearch(int id)
         {
             PDAPersonBackgroundResearchData addItem = new PDAPersonBackgroundResearchData();
-            PDAPeople fetchPerson = new PDAPeople();
            
             // There is no lookup failure path. An id missing from masterResearchList leaves
             // addItem as a blank instance, and that blank is what gets attached below.
@@ -614,7 +611,7 @@ namespace StoryGameEngineV1
                 }
             }
             //add the people because the person was not in the list
-            fetchPerson = addPerson(addItem.personName);
+            PDAPeople fetchPerson = addPerson(addItem.personName);
             fetchPerson.myBackgroundResearchTypes.Add(addItem);
             displayAddedValue = true;
             newResearchCount++;
@@ -635,11 +632,11 @@ namespace StoryGameEngineV1
 
             // There is no break, so if the master list held two entries with the same id, the last
             // one would win.
-            foreach (GenericPair research in masterDataList)
+            foreach (GenericPair masterData in masterDataList)
             {
-                if (research.id == id)
+                if (masterData.id == id)
                 {
-                    addItem = research;
+                    addItem = masterData;
                 }
             }
 
@@ -820,28 +817,24 @@ namespace StoryGameEngineV1
         {
             // The result reads "unprocessed/processed". For example, three research items with one
             // processed give "2/1".
-            int total = 0;
+            int processedCount = 0;
             foreach (PDAPersonBackgroundResearchData d in currentSelectPerson.myBackgroundResearchTypes)
             {
-                if (d.hasBeenProcess) total++;//checked but not ready
+                if (d.hasBeenProcess) processedCount++;//checked but not ready
             }
-            String value = ((currentSelectPerson.myBackgroundResearchTypes.Count() - total) + "/" + total);
-
-            return value;
+            return (currentSelectPerson.myBackgroundResearchTypes.Count() - processedCount) + "/" + processedCount;
         }
 
         public String getThreadCountText()
         {
             //Just looks at the new pile
-            int total = 0;
+            int newCount = 0;
             foreach (PDAThread d in currentSelectPerson.myThreads)
             {
-                if (d.isNew) total++;//checked but not ready
+                if (d.isNew) newCount++;//checked but not ready
             }
             // The result reads "new/total". For example, one new thread out of four gives "1/4".
-            String value = total + "/" + currentSelectPerson.myThreads.Count().ToString();
-
-            return value;
+            return newCount + "/" + currentSelectPerson.myThreads.Count().ToString();
         }
 
         public Boolean addThread(int id)
@@ -900,8 +893,7 @@ namespace StoryGameEngineV1
             // fall through to the final else, or that are passed on explicitly, end up in
             // storedVariables.
             Console.WriteLine("Var = " + name);
-            int s;
-            bool success;
+            int threadId;
             //look for local or base calls (sleep, fbiWork, other special case inits
             if (name == "SLEEP")
             {
@@ -1076,9 +1068,9 @@ namespace StoryGameEngineV1
                                                                                      try
                                                                                      {
                                                                                          //do a conversion number to int
-                                                                                         s = Convert.ToInt32(name.Substring(6));//after text of THREAD for theapost
+                                                                                         threadId = Convert.ToInt32(name.Substring(6));//after text of THREAD for theapost
 
-                                                                                         success = addThread(s);
+                                                                                         addThread(threadId);
 
                                                                                      }
                                                                                      catch
@@ -1126,14 +1118,13 @@ namespace StoryGameEngineV1
         private String substringSafe(string value, int start, int finished)
         {
             //find out if can get out
-            String test1 = value;
             // The guard compares the length against finished minus start, but Substring is called
             // with finished as the length. The two agree only when start is 0, which is the only
             // way it is called here.
             int count = finished - start;
             // Returning the input unchanged on a short value means the result cannot match a
             // longer prefix, so callers fall through to the normal handling.
-            if (test1.Length < count) return value;
+            if (value.Length < count) return value;
             //if the length can be done, then do a catch just in case it crashes
             try
             {
@@ -1201,7 +1192,7 @@ namespace StoryGameEngineV1
 
             // Duplicates are ignored, and the isGlobal value of the first add is kept. Re-adding a
             // name with a different isGlobal does not update it.
-            foreach (variableData t in this.storedVariables)
+            foreach (variableData t in storedVariables)
             {
                 if (t.name == name)
                 {
@@ -1319,7 +1310,7 @@ namespace StoryGameEngineV1
                 return findUseInversed(name);
 
             //individual variable find - outside can reverse values
-            foreach (variableData d in this.storedVariables)
+            foreach (variableData d in storedVariables)
             {
                 if (d.name == name)
                 {
@@ -1742,7 +1733,7 @@ namespace StoryGameEngineV1
 
         private Boolean findUseInversed(string name)
         {
-            foreach (variableData d in this.storedVariables)
+            foreach (variableData d in storedVariables)
             {
                 //if you find the variable - leave right away
                 if (d.name == name)
@@ -1763,8 +1754,7 @@ namespace StoryGameEngineV1
         //solution = Inverseif ! then it has to be the opposite - and if it's the name and not found, then invert it 
         public Boolean checkForVariable(String name, Boolean isNotMatch)
         {
-            Boolean returnResult = findUseVariable(name, isNotMatch);
-            return returnResult;
+            return findUseVariable(name, isNotMatch);
         }
 
         //old way = if can't find a var = emergency adjustments
