@@ -167,31 +167,31 @@ namespace StoryGameEngineV1
             // Update when loadChapter is set.
             sampleData = storyIO.loadData("Tutorial4.1");
 
-            this.myScenes = storyIO.loadDataScene("SceneDataMaster");
-            foreach (SceneMasterData s in this.myScenes.scenes)
+            myScenes = storyIO.loadDataScene("SceneDataMaster");
+            foreach (SceneMasterData s in myScenes.scenes)
             {
                 if (s.sceneName == "PDA")
                 {
-                    foreach (StoryMakerWPF.ImageGroup i in s.imageGroup)
+                    foreach (StoryMakerWPF.ImageGroup imageG in s.imageGroup)
                     {
                         // The PDA image groups are fixed at 12 after loading, whatever value the
                         // scene data holds.
-                        i.maxCount = 12.0f;
+                        imageG.maxCount = 12.0f;
                     }
                 }
             }
 
-           myPDAGame.myGamePad = this.myGamePad;   
+            myPDAGame.myGamePad = myGamePad;
             myPDAGame.myPDAData = myPDAData;
             myPDAGame.myScenes = myScenes;
             myPDAGame.myCurrentTextures = myCurrentTextures;
             myPDAGame.spriteSourceRectangles = spriteSourceRectangles;
 
 
-            this.masterThreadList = storyIO.loadThreadMaster().threadList;
+            masterThreadList = storyIO.loadThreadMaster().threadList;
             myPDAData.masterThreadList = masterThreadList;
 
-            this.masterResearchList = storyIO.loadResearchMaster().researchList;
+            masterResearchList = storyIO.loadResearchMaster().researchList;
             myPDAData.masterResearchList = masterResearchList;
 
             myGamePad.initiate(GamePad.GetState(myPlayer));
@@ -233,9 +233,8 @@ namespace StoryGameEngineV1
         private void LoadCurrentContent()
         {
 
-            List<string> c = new List<string>();
-            List<string> e = new List<string>();
-            c = myHelp.getUniqueTextures(sampleData,myScenes);
+            List<string> neededTextures = myHelp.getUniqueTextures(sampleData,myScenes);
+            List<string> staleTextures = new List<string>();
 
             TextureData myTexData;
             bool foundMatch = false;
@@ -246,7 +245,7 @@ namespace StoryGameEngineV1
 
                 foundMatch = false;
 
-                foreach (string x in c)
+                foreach (string x in neededTextures)
                 {
                     if (x == t.textureName)
                     {
@@ -254,12 +253,12 @@ namespace StoryGameEngineV1
                     }
                 }
 
-                if (!foundMatch) e.Add(t.textureName);
+                if (!foundMatch) staleTextures.Add(t.textureName);
 
             }
 
             //Remove outdated Textures
-            foreach (string x in e)
+            foreach (string x in staleTextures)
             {
                 removeTexture(x);
             }
@@ -274,11 +273,11 @@ namespace StoryGameEngineV1
             {
                 // Names already loaded are dropped from the list so only new textures go to the
                 // content manager.
-                c.Remove(t.textureName);
+                neededTextures.Remove(t.textureName);
             }
 
             //Add and load new textures
-            foreach (string x in c)
+            foreach (string x in neededTextures)
             {
                 myTexData = new TextureData();
                 myTexData.texture = Content.Load<Texture2D>("Images/"+ x);
@@ -311,14 +310,14 @@ namespace StoryGameEngineV1
 
 
 
-            foreach (SceneMasterData s in this.myScenes.scenes)
+            foreach (SceneMasterData s in myScenes.scenes)
             {
 
                 if ((s.sceneName == "PDA")||(s.sceneName == "Base"))
                 {
-                    foreach (StoryMakerWPF.ImageGroup i in s.imageGroup)
+                    foreach (StoryMakerWPF.ImageGroup imageG in s.imageGroup)
                     {
-                        foreach (BaseSpriteData myBaseSpriteData in i.spriteData)
+                        foreach (BaseSpriteData myBaseSpriteData in imageG.spriteData)
                         {
                             if (!myBaseSpriteData.isFrameAnimated)
                             {
@@ -354,9 +353,9 @@ namespace StoryGameEngineV1
 
                         if (s.sceneId == refL.sceneId)
                         {
-                            foreach(StoryMakerWPF.ImageGroup i in s.imageGroup)
+                            foreach(StoryMakerWPF.ImageGroup imageG in s.imageGroup)
                             {
-                                foreach(StoryMakerWPF.BaseSpriteData baseData in i.spriteData)
+                                foreach(StoryMakerWPF.BaseSpriteData baseData in imageG.spriteData)
                                 {
                                     if (!baseData.isFrameAnimated)
                                     {                                      
@@ -390,8 +389,6 @@ namespace StoryGameEngineV1
         /// </summary>
         private void loadRectangle(string fileName)
         {
-            List<string> s = new List<string>();
-
             try
             {
                 using (StreamReader reader =
@@ -415,8 +412,6 @@ namespace StoryGameEngineV1
                                             int.Parse(rectInfo[1]),
                                             int.Parse(rectInfo[2]),
                                             int.Parse(rectInfo[3]));
-
-                        s.Add(nameAndFrame[0].Trim());
 
                         spriteSourceRectangles.Add(nameAndFrame[0].Trim(), rect);
                         
@@ -1326,14 +1321,11 @@ namespace StoryGameEngineV1
                 else
                     questionSelected = 1;
 
-                string newQText = "";
                 foreach (QuestionData q in myPDAData.currentStory.questionsModified)
                 {
-                    newQText = changeSaveTextForDialogue(q.questionText);
-
                     // Slot labels go on the copies above, so the chapter's questions keep their
                     // raw slot text for the next display.
-                    q.questionText = newQText;
+                    q.questionText = changeSaveTextForDialogue(q.questionText);
 
 
                     if (consolidatedText.Length != 0)
@@ -1676,10 +1668,7 @@ namespace StoryGameEngineV1
             }
             else if (foundPlayer && !foundProfile)
             {
-                System.OperatingSystem osInfo = System.Environment.OSVersion;
-                System.PlatformID platform = osInfo.Platform;
-
-                if (platform == System.PlatformID.Xbox)
+                if (Environment.OSVersion.Platform == PlatformID.Xbox)
                 {
                     SignedInGamer g = Gamer.SignedInGamers[myPlayer];
                     if (g != null)
@@ -1741,7 +1730,6 @@ namespace StoryGameEngineV1
             }
 
 
-            DisplaySpriteText myText = new DisplaySpriteText();
             int c = 0;
             string consolidatedText = "";
             float yPosQuestion = 510;
@@ -1761,7 +1749,7 @@ namespace StoryGameEngineV1
 
             }
 
-            myText = new DisplaySpriteText();
+            DisplaySpriteText myText = new DisplaySpriteText();
             myText.isQuestion = true;
 
             myText.addTextRaw(consolidatedText, Color.Yellow, new Vector2(270, yPosQuestion), false, myFont, 800);
@@ -2067,26 +2055,26 @@ namespace StoryGameEngineV1
                     case sceneType.Condition:
                         bool foundCondition = false;
 
-                        int allEntries = getMaxQuestionId(myPDAData.currentStory.questions);
+                        int maxQuestionId = getMaxQuestionId(myPDAData.currentStory.questions);
 
-                        int findAllRequiredVariables = 0;
+                        int requiredVariableCount = 0;
 
                         // Conditions are tried in ascending question id from 1 to the highest id,
                         // so the lowest id whose required variables all hold wins, whatever order
                         // the list is stored in.
-                        for (int i = 1; i <= allEntries; i++)
+                        for (int i = 1; i <= maxQuestionId; i++)
                         {
                             foreach (QuestionData q in myPDAData.currentStory.questions)
                             {
                                 if (q.id == i)
                                 {
                                     foundCondition = false;
-                                    findAllRequiredVariables = 0;
+                                    requiredVariableCount = 0;
                                     foreach (VariableData v in q.variableAdded)
                                     {
                                         if (v.isRequired)
                                         {
-                                            findAllRequiredVariables++;
+                                            requiredVariableCount++;
                                             foundCondition = myPDAData.checkForVariable(v.variableName, v.isNot);
                                             // All required variables must pass. The loop stops at
                                             // the first failure, leaving foundCondition false for
@@ -2101,7 +2089,7 @@ namespace StoryGameEngineV1
                                     // A question with no required variables always matches, so its
                                     // position by id decides whether later conditions are ever
                                     // reached.
-                                    if (findAllRequiredVariables == 0) foundCondition = true; //if no Required variable to find, then always run this condition...
+                                    if (requiredVariableCount == 0) foundCondition = true; //if no Required variable to find, then always run this condition...
 
                                     if (foundCondition)
                                     {
@@ -2186,12 +2174,10 @@ namespace StoryGameEngineV1
             Cue tempCue;
             string t;
             int newNumberFlash;
-            bool success;
             int newNumberThread;
             int newNumberData;
             int newNumberResearch;
             int newNumberHypothesis;
-            int hypothesisResult;
             int newRandom;
 
             foreach (VariableData q in variableList)
@@ -2282,7 +2268,7 @@ namespace StoryGameEngineV1
                     try
                     {
                         newNumberThread = Convert.ToInt32(q.variableName.Substring(6));
-                        success = myPDAData.addThread(newNumberThread);
+                        myPDAData.addThread(newNumberThread);
                     }
                     catch
                     {
@@ -2294,7 +2280,7 @@ namespace StoryGameEngineV1
                     try
                     {
                         newNumberData = Convert.ToInt32(q.variableName.Substring(4));
-                        success = myPDAData.addToData(newNumberData);
+                        myPDAData.addToData(newNumberData);
                     }
                     catch
                     {
@@ -2306,7 +2292,7 @@ namespace StoryGameEngineV1
                     try
                     {
                         newNumberResearch = Convert.ToInt32(q.variableName.Substring(8));
-                        success = myPDAData.addToResearch(newNumberResearch);
+                        myPDAData.addToResearch(newNumberResearch);
                     }
                     catch
                     {
@@ -2319,7 +2305,7 @@ namespace StoryGameEngineV1
                     try
                     {
                         newNumberHypothesis = Convert.ToInt32(q.variableName.Substring(10));
-                        hypothesisResult = myPDAData.addHypothesis(newNumberHypothesis);
+                        myPDAData.addHypothesis(newNumberHypothesis);
                     }
                     catch
                     {
@@ -2473,12 +2459,11 @@ namespace StoryGameEngineV1
 
         private string substringSafe(string value, int start, int finished)
         {
-            string returnString = value;
             int tempLength = finished - start;
 
             // Names shorter than the prefix come back whole, so a short name never equals the
             // prefix and falls through to the other checks.
-            if (returnString.Length < tempLength) return value;
+            if (value.Length < tempLength) return value;
 
             try
             {
