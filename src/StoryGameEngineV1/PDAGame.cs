@@ -520,18 +520,18 @@ namespace StoryGameEngineV1
         /// </summary>
         private void selectHypothesis()
         {
-            bool readyForSelect = false;
+            bool alreadySelected = false;
             foreach (PDAHypothesisData hypo in myPDAData.HypothesisList)
             {
                 if (hypo.displayOrder == hypothesisPageNumber)
                 {
                     if (hypo.isSelected)
                     {
-                        readyForSelect = true; //meaning you have already selected
+                        alreadySelected = true; //meaning you have already selected
                     }
                 }
             }
-            if (readyForSelect)
+            if (alreadySelected)
             {
                 //Skip  Can no nothing right now.
             }
@@ -678,30 +678,29 @@ namespace StoryGameEngineV1
         /// </summary>
         private void selectData()
         {
-            bool readyForSelect = false;
-            foreach (GenericPair hypo in myPDAData.DataList)
+            bool alreadySelected = false;
+            foreach (GenericPair dataItem in myPDAData.DataList)
             {
-                if (hypo.id == dataPageNumber)
+                if (dataItem.id == dataPageNumber)
                 {
-                    if (hypo.isSelected)
+                    if (dataItem.isSelected)
                     {
-                        // The flag means the item on this page is already chosen.
-                        readyForSelect = true; //meaning you have already selected
+                        alreadySelected = true; //meaning you have already selected
                     }
                 }
             }
-            if (readyForSelect)
+            if (alreadySelected)
             {
                 addErrorText("This item has already been selected.", 470, Color.Tomato); 
             }
             else
             {
-                foreach (GenericPair hypo in myPDAData.DataList)
+                foreach (GenericPair dataItem in myPDAData.DataList)
                 {
-                    if (hypo.id == dataPageNumber)
-                        hypo.isSelected = true;
+                    if (dataItem.id == dataPageNumber)
+                        dataItem.isSelected = true;
                     else
-                        hypo.isSelected = false;
+                        dataItem.isSelected = false;
                 }
                 adjustForData(myPDAData.DataList.Count(), dataPageNumber, getDataText(dataPageNumber), "");
             }
@@ -776,18 +775,18 @@ namespace StoryGameEngineV1
 
         private string getDataText(int page)
         {
-            foreach (GenericPair hyp in myPDAData.DataList)
+            foreach (GenericPair dataItem in myPDAData.DataList)
             {
-                if (hyp.id == page)
+                if (dataItem.id == page)
                 {
-                    if (hyp.hasBeenRead)
+                    if (dataItem.hasBeenRead)
                         turnSpriteOnOffbyRef(265, false);
                     else
                     {
                         turnSpriteOnOffbyRef(265, true);
-                        hyp.hasBeenRead = true;
+                        dataItem.hasBeenRead = true;
                     }
-                    return hyp.text;
+                    return dataItem.text;
                 }
 
             }
@@ -2504,7 +2503,6 @@ namespace StoryGameEngineV1
                 }
             }
 
-            DisplaySpriteText temp = new DisplaySpriteText();
             int counter = 0;
             string questionText = "";
             float adviseY = 510;
@@ -2522,7 +2520,7 @@ namespace StoryGameEngineV1
                     questionText += "     " + quest.questionText;
             }
 
-            temp = new DisplaySpriteText();
+            DisplaySpriteText temp = new DisplaySpriteText();
             temp.isQuestion = true;
             temp.addTextRaw(questionText, Color.Yellow, new Vector2(270, adviseY), false, myFont, 800);
             mySpriteText.Add(temp);
@@ -2597,7 +2595,7 @@ namespace StoryGameEngineV1
                         foreach (BaseSpriteData frame in thisImageGroup.spriteData)
                         {
                             if (frame.isDisplayed)
-                                spriteBatch.Draw(getTexture(frame.myTextureMapName), frame.position + thisImageGroup.positionOffset, new Rectangle?(frame.spriteRect), frame.myColor, frame.rotation, frame.origin, frame.scale, SpriteEffects.None, frame.order);    
+                                spriteBatch.Draw(getTexture(frame.myTextureMapName), frame.position + thisImageGroup.positionOffset, frame.spriteRect, frame.myColor, frame.rotation, frame.origin, frame.scale, SpriteEffects.None, frame.order);    
 
                         }
 
@@ -2620,7 +2618,7 @@ namespace StoryGameEngineV1
                         if (videoPlaying)
                         {
                             videoTexture = videoPlayer.GetTexture();
-                            spriteBatch.Draw(videoTexture, videoPosition, new Rectangle?(new Rectangle(0, 0, 1280, 720)), Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, videoOrder);
+                            spriteBatch.Draw(videoTexture, videoPosition, new Rectangle(0, 0, 1280, 720), Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, videoOrder);
                         }
 
 
@@ -2640,7 +2638,7 @@ namespace StoryGameEngineV1
                         foreach (BaseSpriteData frame in thisImageGroup.spriteData)
                         {
                             if (frame.isDisplayed)
-                                spriteBatch.Draw(getTexture(frame.myTextureMapName), frame.position + thisImageGroup.positionOffset, new Rectangle?(frame.spriteRect), frame.myColor, frame.rotation, frame.origin, frame.scale, SpriteEffects.None, frame.order);
+                                spriteBatch.Draw(getTexture(frame.myTextureMapName), frame.position + thisImageGroup.positionOffset, frame.spriteRect, frame.myColor, frame.rotation, frame.origin, frame.scale, SpriteEffects.None, frame.order);
 
                         }
 
@@ -2656,7 +2654,7 @@ namespace StoryGameEngineV1
                 // costs no draw call.
                 if (myScenes.fadeColor.A != 0)
                 {
-                    spriteBatch.Draw(getTexture("Base"), Vector2.Zero, new Rectangle?(spriteSourceRectangles["BackgroundSafe"]), myScenes.fadeColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(getTexture("Base"), Vector2.Zero, spriteSourceRectangles["BackgroundSafe"], myScenes.fadeColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
             
                 }
 
