@@ -133,7 +133,7 @@ namespace StoryGameEngineV1.Tests
         public void AnswerBox(string title)
         {
             string window = null;
-            for (int i = 0; (i < 100) && (window == null); i++)
+            for (int i = 0; (i < 400) && (window == null); i++)
             {
                 foreach (string line in Run("xwininfo", "-root -tree").Split('\n'))
                 {
